@@ -27,7 +27,7 @@ namespace AutoValidate
 
         protected override void OnLoad(EventArgs e)
         {
-            bool isReg = this.Page.ClientScript.IsClientScriptBlockRegistered("FormValidate");
+            bool isReg = this.Page.ClientScript.IsClientScriptBlockRegistered(this.GetType(), "FormValidate");
 
             if (!isReg)
             {
