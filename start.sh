@@ -3,7 +3,8 @@
 # in the foreground, until stopped.
 set -eu
 cd "$(dirname "$0")"
-port=${PORT:-8080} fcgi=$((${PORT:-8080} + 1))
+port=${PORT:-8080}
+fcgi=$((port + 1))
 site=$PWD/002_AutoValidateTest
 dotnet build -v q -nologo "$site/AutoValidateTest.csproj"
 npm install --prefix "$site" --no-audit --no-fund
