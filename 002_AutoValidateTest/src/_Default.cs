@@ -20,13 +20,13 @@ namespace AutoValidateTest
         /// <summary>
         /// Runs the first form's validator on click; when Validate returns false, ErrorInfo is read
         /// for the failing control id, the rule it broke and its error description, and these are
-        /// written straight into the response.
+        /// written, HTML-encoded, into the response.
         /// </summary>
         protected void btnSubmitClick(object sender, EventArgs e)
         {
             if (!this.formValidate.Validate())
             {
-                this.Response.Write("控件:" + this.formValidate.ErrorInfo.ControlId + "验证失败，验证规则为：" + this.formValidate.ErrorInfo.ValidateRule+" 错误信息："+this.formValidate.ErrorInfo.ErrorDesc);
+                this.Response.Write(this.Server.HtmlEncode("控件:" + this.formValidate.ErrorInfo.ControlId + "验证失败，验证规则为：" + this.formValidate.ErrorInfo.ValidateRule+" 错误信息："+this.formValidate.ErrorInfo.ErrorDesc));
             }
         }
 
@@ -36,7 +36,7 @@ namespace AutoValidateTest
             {
                 // Unlike the first form, only the control id and rule are written here; ErrorDesc
                 // is not included.
-                this.Response.Write("控件:" + this.secondValidate.ErrorInfo.ControlId + "验证失败，验证规则为：" + this.secondValidate.ErrorInfo.ValidateRule);
+                this.Response.Write(this.Server.HtmlEncode("控件:" + this.secondValidate.ErrorInfo.ControlId + "验证失败，验证规则为：" + this.secondValidate.ErrorInfo.ValidateRule));
             }
         }
     }
