@@ -5,7 +5,7 @@ set -eu
 cd "$(dirname "$0")"
 port=${PORT:-8080}
 fcgi=$((port + 1))
-site=$PWD/002_AutoValidateTest
+site=$PWD/AutoValidateTest
 dotnet build -v q -nologo "$site/AutoValidateTest.csproj"
 npm install --prefix "$site" --no-audit --no-fund
 tmp=$(mktemp -d)
