@@ -9,7 +9,7 @@ namespace AutoValidate
 {
     [
     DefaultProperty("Text"),
-    System.Web.UI.ToolboxData("<{0}:WebCustomControl1 runat=server></{0}:WebCustomControl1>")
+    System.Web.UI.ToolboxData("<{0}:FormValidate runat=server></{0}:FormValidate>")
     ]
     public class FormValidate : Panel
     {   
